@@ -1,0 +1,3 @@
+public class StaticParams {
+	public static bool isSound = true;
+}
