@@ -46,7 +46,6 @@ public class Game_Controller : MonoBehaviour {
 		});
 		GameObject.Find("Rating_button").GetComponent<Button>().onClick.AddListener (() =>{
 			Rating_Login();
-			Rating_Show();
 		});
 		componentAnalitycs.StartSession ();
 		componentAnalitycs.LogEvent ("App Lauched", "Main menu entered", "User in menu", 0);
@@ -55,7 +54,6 @@ public class Game_Controller : MonoBehaviour {
 		                            .SetEventAction("Start"));
 		componentAnalitycs.LogScreen("Game");
 		Rating_Login ();
-		Rating_Show ();
 	}
 	
 	// Update is called once per frame
@@ -75,6 +73,7 @@ public class Game_Controller : MonoBehaviour {
 	{
 		GooglePlayGames.PlayGamesPlatform.Activate ();
 		Social.localUser.Authenticate ((bool success) => {
+			Rating_Show ();
 		});
 	}
 	

@@ -1,20 +1,20 @@
-// Plain stand-in for the Google Play Games leaderboard service: the local user signs in at once, scores stay in memory
-// and the leaderboard is printed.
+// Plain stand-in for the Google Play Games leaderboard service: the local user's sign-in completes at the frame's end,
+// scores stay in memory and the leaderboard is printed.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 
 namespace GooglePlayGames {
 	public class PlayGamesPlatform : ISocialPlatform {
-		static PlayGamesPlatform instance = new PlayGamesPlatform();
 		Dictionary<string, long> scores = new Dictionary<string, long>();
 		Dictionary<string, double> achievements = new Dictionary<string, double>();
 
 		public ILocalUser localUser { get; } = new PlayGamesLocalUser();
 
 		public static void Activate() {
-			Social.Active = instance;
+			Social.Active ??= new PlayGamesPlatform();
 		}
 
 		public void ReportScore(long score, string board, Action<bool> callback) {
@@ -36,6 +36,11 @@ namespace GooglePlayGames {
 		public bool authenticated { get; private set; }
 
 		public void Authenticate(Action<bool> callback) {
+			Engine.Run(SignIn(callback));
+		}
+
+		IEnumerator SignIn(Action<bool> callback) {
+			yield return null;
 			authenticated = true;
 			callback(true);
 		}

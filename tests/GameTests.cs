@@ -21,6 +21,7 @@ public class GameTests {
 		Time.timeScale = 1;
 		Application.isQuitting = false;
 		Input.mouseHeld = false;
+		Social.Active = null;
 		System.Console.SetOut(output);
 	}
 
