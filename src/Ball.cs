@@ -122,7 +122,7 @@ public class Ball : MonoBehaviour {
 				Instantiate(Bonus_GO_S[random],
 				            coll.transform.position,
 				            Quaternion.identity);
-			if(random!=8){
+			if(Bonus_GO_S[random].tag!="Bonus_Ball"){
 				Bonus_GO_S.RemoveAt(random);
 			}
 		} else if (coll.gameObject.name == "Cristal_double") {

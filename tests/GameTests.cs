@@ -155,6 +155,11 @@ public class GameTests {
 		GameObject bonus = Scene.BonusTags.SelectMany(GameObject.FindGameObjectsWithTag).Single();
 		Assert.Equal(bonus.tag == "Bonus_Ball" ? 10 : 9, Ball.Bonus_GO_S.Count);
 		Assert.DoesNotContain(Ball.Bonus_GO_S, b => b.tag == bonus.tag && bonus.tag != "Bonus_Ball");
+		for (int i = 0; i < 30; i++) {
+			new GameObject("Crista_b");
+			Run("collide Ball Crista_b");
+		}
+		Assert.Contains(Ball.Bonus_GO_S, b => b.tag == "Bonus_Ball");
 	}
 
 	[Fact]
