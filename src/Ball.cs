@@ -54,6 +54,7 @@ public class Ball : MonoBehaviour {
 
 	IEnumerator wait_check(){
 		yield return new WaitForSeconds (0.1f);
+		Control_arcanoid.Balls_Mass.Clear();
 		GameObject[] balls_temp = GameObject.FindGameObjectsWithTag ("Ball");
 		foreach(GameObject item in balls_temp){
 			Control_arcanoid.Balls_Mass.Add(item);
@@ -62,7 +63,7 @@ public class Ball : MonoBehaviour {
 
 	void OnTriggerEnter2D(Collider2D coll){
 		if (coll.gameObject.name == "Down") {
-			if(Control_arcanoid.Balls_Mass.Count>1){
+			if(GameObject.FindGameObjectsWithTag ("Ball").Length>1){
 				gameObject.tag="Player";
 				Destroy(gameObject,2);
 				Control_arcanoid.Balls_Mass.Clear();

@@ -279,7 +279,8 @@ public class GameTests {
 	public void OneOfSeveralBallsLostLeavesTheGameOn() {
 		Play();
 		Catch("Bonus_Ball");
-		Run("wait 0.2", "trigger Ball Down", "wait 0.2");
+		Catch("Bonus_Ball");
+		Run("wait 0.2", "trigger Ball Down", "trigger Ball Down", "wait 0.2");
 		Assert.False(Controler_cristal.Status_Finish);
 		Assert.Single(Control_arcanoid.Balls_Mass);
 		Run("wait 2");
