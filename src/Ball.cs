@@ -22,7 +22,9 @@ public class Ball : MonoBehaviour {
 	void Start () {
 		int b=UnityEngine.Random.Range (3, 6);
 		MinimumVerticalMovement = float.Parse("0."+b, System.Globalization.CultureInfo.InvariantCulture);
-		Bonus_GO_S = Bonus_GO;
+		if(GameObject.FindGameObjectsWithTag ("Ball").Length==1){
+			Bonus_GO_S = Bonus_GO;
+		}
 		rigidbody2D_ball = gameObject.GetComponent<Rigidbody2D>();
 		
 		hasBeenLaunched = true;
