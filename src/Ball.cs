@@ -82,11 +82,11 @@ public class Ball : MonoBehaviour {
 	void OnCollisionEnter2D(Collision2D coll){
 		if (coll.gameObject.name == "Crista_g") {
 			if(!Control_arcanoid.X2){
-				GameObject exp1 = (GameObject)Instantiate(Effect_explosion[0],coll.transform.position,Quaternion.identity);
+				GameObject exp1 = Instantiate(Effect_explosion[0],coll.transform.position,Quaternion.identity);
 				Destroy(exp1,4);
 				Game_Controller.TextS[0].text = (int.Parse(Game_Controller.TextS[0].text)+5).ToString();
 			}else{
-				GameObject exp1 = (GameObject)Instantiate(Effect_explosion[1],coll.transform.position,Quaternion.identity);
+				GameObject exp1 = Instantiate(Effect_explosion[1],coll.transform.position,Quaternion.identity);
 				Destroy(exp1,4);
 				Game_Controller.TextS[0].text = (int.Parse(Game_Controller.TextS[0].text)+10).ToString();
 			}
@@ -94,11 +94,11 @@ public class Ball : MonoBehaviour {
 			Destroy (coll.gameObject);
 		} else if (coll.gameObject.name == "Crista_p") {
 			if(!Control_arcanoid.X2){
-				GameObject exp1 = (GameObject)Instantiate(Effect_explosion[2],coll.transform.position,Quaternion.identity);
+				GameObject exp1 = Instantiate(Effect_explosion[2],coll.transform.position,Quaternion.identity);
 				Destroy(exp1,4);
 				Game_Controller.TextS[0].text = (int.Parse(Game_Controller.TextS[0].text)+10).ToString();
 			}else{
-				GameObject exp1 = (GameObject)Instantiate(Effect_explosion[3],coll.transform.position,Quaternion.identity);
+				GameObject exp1 = Instantiate(Effect_explosion[3],coll.transform.position,Quaternion.identity);
 				Destroy(exp1,4);
 				Game_Controller.TextS[0].text = (int.Parse(Game_Controller.TextS[0].text)+20).ToString();
 			}
@@ -106,16 +106,16 @@ public class Ball : MonoBehaviour {
 			Destroy (coll.gameObject);
 		} else if (coll.gameObject.name == "Crista_y") {
 			coll.gameObject.GetComponent<BoxCollider2D>().enabled=true;
-			GameObject exp4 = (GameObject)Instantiate(Effect_explosion[9],coll.transform.position,Quaternion.identity);
+			GameObject exp4 = Instantiate(Effect_explosion[9],coll.transform.position,Quaternion.identity);
 			Destroy(exp4,4);
 			SoundEffectsController.Play("yellow");
 		} else if (coll.gameObject.name == "Crista_b") {
 			if(!Control_arcanoid.X2){
-				GameObject exp1 = (GameObject)Instantiate(Effect_explosion[4],coll.transform.position,Quaternion.identity);
+				GameObject exp1 = Instantiate(Effect_explosion[4],coll.transform.position,Quaternion.identity);
 				Destroy(exp1,4);
 				Game_Controller.TextS[0].text = (int.Parse(Game_Controller.TextS[0].text)+5).ToString();
 			}else{
-				GameObject exp1 = (GameObject)Instantiate(Effect_explosion[5],coll.transform.position,Quaternion.identity);
+				GameObject exp1 = Instantiate(Effect_explosion[5],coll.transform.position,Quaternion.identity);
 				Destroy(exp1,4);
 				Game_Controller.TextS[0].text = (int.Parse(Game_Controller.TextS[0].text)+10).ToString();
 			}
@@ -130,7 +130,7 @@ public class Ball : MonoBehaviour {
 			}
 		} else if (coll.gameObject.name == "Cristal_double") {
 			Destroy (coll.gameObject);
-			GameObject exp4 = (GameObject)Instantiate(Effect_explosion[8],coll.transform.position,Quaternion.identity);
+			GameObject exp4 = Instantiate(Effect_explosion[8],coll.transform.position,Quaternion.identity);
 			Destroy(exp4,4);
 			SoundEffectsController.Play("double");
 		}

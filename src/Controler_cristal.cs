@@ -59,23 +59,23 @@ public class Controler_cristal : MonoBehaviour {
 		if (a == 1) {
 			if(last_line < arr.Length-1){
 				last_line++;
-				GameObject item = (GameObject)Instantiate (arr [last_line] [UnityEngine.Random.Range(0, 4)], new Vector2 (0, 3.4f), Quaternion.identity);
+				GameObject item = Instantiate (arr [last_line] [UnityEngine.Random.Range(0, 4)], new Vector2 (0, 3.4f), Quaternion.identity);
 				item.transform.parent = This_GO;
 				item.GetComponent<Line_move>().last_line=true;
 			}else{
 				last_line = 1;
-				GameObject item = (GameObject)Instantiate (arr [last_line] [UnityEngine.Random.Range(0, 4)], new Vector2 (0, 3.4f), Quaternion.identity);
+				GameObject item = Instantiate (arr [last_line] [UnityEngine.Random.Range(0, 4)], new Vector2 (0, 3.4f), Quaternion.identity);
 				item.transform.parent = This_GO;
 				item.GetComponent<Line_move>().last_line=true;
 			}
 		} else if(last_line == 0) {
 			last_line = arr.Length-1;
-			GameObject item = (GameObject)Instantiate (arr [last_line] [UnityEngine.Random.Range(0, 4)], new Vector2 (0, 3.4f), Quaternion.identity);
+			GameObject item = Instantiate (arr [last_line] [UnityEngine.Random.Range(0, 4)], new Vector2 (0, 3.4f), Quaternion.identity);
 			item.transform.parent = This_GO;
 			item.GetComponent<Line_move>().last_line=true;
 		} else{
 			last_line--;
-			GameObject item = (GameObject)Instantiate (arr [last_line] [UnityEngine.Random.Range(0, 4)], new Vector2 (0, 3.4f), Quaternion.identity);
+			GameObject item = Instantiate (arr [last_line] [UnityEngine.Random.Range(0, 4)], new Vector2 (0, 3.4f), Quaternion.identity);
 			item.transform.parent = This_GO;
 			item.GetComponent<Line_move>().last_line=true;
 		}
@@ -98,7 +98,7 @@ public class Controler_cristal : MonoBehaviour {
 		GameObject.Find ("Ui_top").GetComponent<Animator> ().Play ("Ui_top_end");
 		foreach (Transform Parent in this.transform) {
 			foreach (Transform Child in Parent) {
-				Destroy((GameObject)Instantiate (Effect[UnityEngine.Random.Range(0,Effect.Length)], Child.transform.position, Quaternion.identity),3);
+				Destroy(Instantiate (Effect[UnityEngine.Random.Range(0,Effect.Length)], Child.transform.position, Quaternion.identity),3);
 				Destroy(Child.gameObject);
 				SoundEffectsController.Play("boom");
 			}
