@@ -20,8 +20,7 @@ public class Ball : MonoBehaviour {
 	private Rigidbody2D rigidbody2D_ball;
 	// Use this for initialization
 	void Start () {
-		int b=UnityEngine.Random.Range (3, 6);
-		MinimumVerticalMovement = float.Parse("0."+b, System.Globalization.CultureInfo.InvariantCulture);
+		MinimumVerticalMovement = float.Parse("0."+UnityEngine.Random.Range (3, 6), System.Globalization.CultureInfo.InvariantCulture);
 		if(GameObject.FindGameObjectsWithTag ("Ball").Length==1){
 			Bonus_GO_S = Bonus_GO;
 		}
@@ -57,8 +56,7 @@ public class Ball : MonoBehaviour {
 	IEnumerator wait_check(){
 		yield return new WaitForSeconds (0.1f);
 		Control_arcanoid.Balls_Mass.Clear();
-		GameObject[] balls_temp = GameObject.FindGameObjectsWithTag ("Ball");
-		foreach(GameObject item in balls_temp){
+		foreach(GameObject item in GameObject.FindGameObjectsWithTag ("Ball")){
 			Control_arcanoid.Balls_Mass.Add(item);
 		}
 	}

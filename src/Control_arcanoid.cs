@@ -31,8 +31,7 @@ public class Control_arcanoid : MonoBehaviour {
 			StartCoroutine(X2_wait());
 			SoundEffectsController.PlayRandomName("PickItem");
 		}else if(coll.gameObject.tag == "Bonus_Ball"){
-			GameObject Balls_Maker = Instantiate(Ball_temp,new Vector2(coll.transform.position.x,coll.transform.position.y),Quaternion.identity);
-			Balls_Mass.Add(Balls_Maker);
+			Balls_Mass.Add(Instantiate(Ball_temp,new Vector2(coll.transform.position.x,coll.transform.position.y),Quaternion.identity));
 			Destroy(coll.gameObject);
 			SoundEffectsController.PlayRandomName("PickItem");
 		}else if(coll.gameObject.tag == "Bonus_Ap"){

@@ -55,8 +55,7 @@ public class Controler_cristal : MonoBehaviour {
 
 	public static void Instant_next_line(){
 		if (!Status_Finish){
-		int a = UnityEngine.Random.Range (0, 2);
-		if (a == 1) {
+		if (UnityEngine.Random.Range (0, 2) == 1) {
 			if(last_line < arr.Length-1){
 				last_line++;
 				GameObject item = Instantiate (arr [last_line] [UnityEngine.Random.Range(0, 4)], new Vector2 (0, 3.4f), Quaternion.identity);
@@ -134,8 +133,7 @@ public class Controler_cristal : MonoBehaviour {
 				item.GetComponent<Line_move>().last_line = true;
 			}
 		}
-		GameObject[] wash = GameObject.FindGameObjectsWithTag ("Ball");
-		foreach(GameObject item in wash){
+		foreach(GameObject item in GameObject.FindGameObjectsWithTag ("Ball")){
 			Control_arcanoid.Balls_Mass.Add(item);
 		}
 	}
