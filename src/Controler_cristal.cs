@@ -117,9 +117,9 @@ public class Controler_cristal : MonoBehaviour {
 		Game_Controller.TextS[0].text = 0.ToString();
 		SoundEffectsController.Play("boom");
 		Destroy(Instantiate(Effect_last),3);
-		StartCoroutine (WaitAndPrint ());
+		StartCoroutine (WaitAndLaunch ());
 	}
-	IEnumerator WaitAndPrint() {
+	IEnumerator WaitAndLaunch() {
 		yield return new WaitForSeconds (1);
 		Instantiate(Ball_start);
 		arcanoid.SetActive(true);
